@@ -201,7 +201,7 @@ namespace EquipmentInEncyclopedia
                                 || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingAxe
                                 || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingKnife)
                         {
-                            ammo += u.CivilianEquipment[i].Item.Weapons[j].MaxDataValue.ToString();
+                            ammoSum += u.CivilianEquipment[i].Item.Weapons[j].MaxDataValue;
                             otherWeapon = j; // 使投掷武器优先显示
                         }
                     }
