@@ -159,9 +159,6 @@ namespace TaleWorlds.CampaignSystem.ViewModelCollection.Encyclopedia
     {
         public EncyclopediaViewModelAttribute(Type pageTargetType)
         {
-            PageTargetType = pageTargetType;
         }
-
-        public Type PageTargetType { get; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the game's TaleWorlds.MountAndBlade assembly: the sub-module base and the game's module loading.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Xml.Linq;
@@ -18,18 +17,14 @@ namespace TaleWorlds.MountAndBlade
     {
         // Reads <moduleFolder>/SubModule.xml, loads each DLLName from the folder the game runs from,
         // creates its SubModuleClassType and calls OnSubModuleLoad.
-        public static List<MBSubModuleBase> LoadSubModules(string moduleFolder)
+        public static void LoadSubModules(string moduleFolder)
         {
-            List<MBSubModuleBase> subModules = new List<MBSubModuleBase>();
             foreach (XElement node in XDocument.Load(Path.Combine(moduleFolder, "SubModule.xml")).Descendants("SubModule"))
             {
                 Assembly assembly = Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, (string)node.Element("DLLName").Attribute("value")));
                 Type type = assembly.GetType((string)node.Element("SubModuleClassType").Attribute("value"), true);
-                MBSubModuleBase subModule = (MBSubModuleBase)Activator.CreateInstance(type);
-                subModule.OnSubModuleLoad();
-                subModules.Add(subModule);
+                ((MBSubModuleBase)Activator.CreateInstance(type)).OnSubModuleLoad();
             }
-            return subModules;
         }
     }
 }
