@@ -165,6 +165,7 @@ namespace EquipmentInEncyclopedia
 
 
             // 显示平民战备
+            hasShield = false;
             for (int i = (int)EquipmentIndex.Weapon0; i <= (int)EquipmentIndex.Weapon3; ++i)
             {
                 if (!u.CivilianEquipment[i].IsEmpty) // 武器格不为空

@@ -45,15 +45,16 @@ public class PageTests
         // The civilian throwing knives change no figure.
         Assert.Equal("Stack Amount: 27", page.Ammo);
         Assert.Equal(new[] { "Round Shield", "Long Spear", "Javelins", "Arrows", "Nasal Helmet", "Mail Hauberk", "Leather Boots", "Leather Gloves", "Wool Cape", "Courser", "Mail Barding",
-            "Arming Sword", "Throwing Knives", "Linen Tunic", "Leather Boots" }, page.EquipmentSets.Select(item => item.Name));
+            "Arming Sword", "Throwing Knives", "Long Spear", "Linen Tunic", "Leather Boots" }, page.EquipmentSets.Select(item => item.Name));
     }
 
     [Fact]
     public void HeroPageShowsTheUsageItsRulesPick()
     {
         MBBindingList<CustomItemVM> items = ((CustomHeroPage)Open("Hero-lord_aldric")).EquipmentSets;
-        // The shield in the set picks the polearm's one-handed usage; the javelins open on their thrown usage.
-        Assert.Equal("Weapon Class: OneHandedPolearm", items.Single(item => item.Name == "Long Spear").ItemValues[0].Item);
+        // The shield in the battle set picks the polearm's one-handed usage, and the civilian set without one its two-handed usage;
+        // the javelins open on their thrown usage.
+        Assert.Equal(new[] { "Weapon Class: OneHandedPolearm", "Weapon Class: TwoHandedPolearm" }, items.Where(item => item.Name == "Long Spear").Select(item => item.ItemValues[0].Item));
         Assert.Equal(new[] { "Weapon Class: Javelin", "Swing Damage: 0", "Thrust Damage: 45", "Missile Speed: 26" }, Texts(items.Single(item => item.Name == "Javelins").ItemValues));
         Assert.Empty(items.Single(item => item.Name == "Nasal Helmet").ItemValues);
     }
