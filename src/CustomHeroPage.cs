@@ -34,37 +34,37 @@ namespace EquipmentInEncyclopedia
             // The order of the Add calls sets the display order: head, body, arm, leg, weight,
             // then horse armor and stack size when present.
             this.EquipmentValues = new MBBindingList<BindingListStringItem>();
-            // The cast assumes the page object is a Hero. Every later line dereferences u without
+            // The cast assumes the page object is a Hero. Every later line dereferences hero without
             // a check.
-            var u = base.Obj as Hero; // base.Obj = 当前WIKI界面选中的英雄
+            var hero = base.Obj as Hero; // base.Obj = 当前WIKI界面选中的英雄
             this.EquipmentSets = new MBBindingList<CustomItemVM>();
 
             // 防御文本
             var t = GameTexts.FindText("str_head_armor");
             // All armor totals come from BattleEquipment. Civilian gear is listed below but never
             // counted in these figures.
-            this.HeadArmor = t.ToString() + u.BattleEquipment.GetHeadArmorSum().ToString();
+            this.HeadArmor = t.ToString() + hero.BattleEquipment.GetHeadArmorSum().ToString();
             this.EquipmentValues.Add(new BindingListStringItem(HeadArmor));
             t = GameTexts.FindText("str_body_armor");
-            this.BodyArmor = t.ToString() + u.BattleEquipment.GetHumanBodyArmorSum().ToString();
+            this.BodyArmor = t.ToString() + hero.BattleEquipment.GetHumanBodyArmorSum().ToString();
             this.EquipmentValues.Add(new BindingListStringItem(BodyArmor));
             t = new TextObject("{=cf61cce254c7dca65be9bebac7fb9bf5}Arm Armor: ");
-            this.ArmArmor = t.ToString() + u.BattleEquipment.GetArmArmorSum().ToString();
+            this.ArmArmor = t.ToString() + hero.BattleEquipment.GetArmArmorSum().ToString();
             this.EquipmentValues.Add(new BindingListStringItem(ArmArmor));
             t = GameTexts.FindText("str_leg_armor");
-            this.LegArmor = t.ToString() + u.BattleEquipment.GetLegArmorSum().ToString();
+            this.LegArmor = t.ToString() + hero.BattleEquipment.GetLegArmorSum().ToString();
             this.EquipmentValues.Add(new BindingListStringItem(LegArmor));
             t = GameTexts.FindText("str_weight_text");
             // Carried weight is armor weight, with the flag passed as true, plus the weight of all
             // weapons. Both values come from the battle set only.
-            this.Weight = t.ToString() + (u.BattleEquipment.GetTotalWeightOfArmor(true) + u.BattleEquipment.GetTotalWeightOfWeapons()).ToString();
+            this.Weight = t.ToString() + (hero.BattleEquipment.GetTotalWeightOfArmor(true) + hero.BattleEquipment.GetTotalWeightOfWeapons()).ToString();
             this.EquipmentValues.Add(new BindingListStringItem(Weight));
             // The horse armor line is added only when the hero has a mount, so the list length
             // varies from hero to hero.
-            if (u.CharacterObject.HasMount())
+            if (hero.CharacterObject.HasMount())
             {
                 t = new TextObject("{=305cf7f98458b22e9af72b60a131714f}Horse Armor: ");
-                this.HorseArmor = t.ToString() + u.BattleEquipment.GetHorseArmorSum().ToString();
+                this.HorseArmor = t.ToString() + hero.BattleEquipment.GetHorseArmorSum().ToString();
                 this.EquipmentValues.Add(new BindingListStringItem(HorseArmor));
             }
 
@@ -75,12 +75,12 @@ namespace EquipmentInEncyclopedia
             // choice for every slot, including slots that come before the shield.
             for (int i = (int)EquipmentIndex.Weapon0; i <= (int)EquipmentIndex.Weapon3; ++i)
             {
-                if (!u.BattleEquipment[i].IsEmpty)                                      // 武器格不为空
+                if (!hero.BattleEquipment[i].IsEmpty)                                      // 武器格不为空
                 {
-                    for (short j = 0; j < u.BattleEquipment[i].Item.Weapons.Count(); ++j)  // 武器的部件
+                    for (short j = 0; j < hero.BattleEquipment[i].Item.Weapons.Count(); ++j)  // 武器的部件
                     {
-                        if (u.BattleEquipment[i].Item.Weapons[j].IsShield) hasShield = true; // 护盾
-                        if (u.BattleEquipment[i].Item.Weapons[j].IsAmmo) ammoSum += u.BattleEquipment[i].Item.Weapons[j].MaxDataValue; // 弹药数量
+                        if (hero.BattleEquipment[i].Item.Weapons[j].IsShield) hasShield = true; // 护盾
+                        if (hero.BattleEquipment[i].Item.Weapons[j].IsAmmo) ammoSum += hero.BattleEquipment[i].Item.Weapons[j].MaxDataValue; // 弹药数量
                     }
                 }
             }
@@ -90,35 +90,35 @@ namespace EquipmentInEncyclopedia
             // 设置默认值，存在护盾时显示带护盾的武器
             for (int i = (int)EquipmentIndex.Weapon0; i <= (int)EquipmentIndex.Weapon3; ++i)
             {
-                if (!u.BattleEquipment[i].IsEmpty) { // 武器格不为空
+                if (!hero.BattleEquipment[i].IsEmpty) { // 武器格不为空
                     short mainWeaponRMB = -1; // 双手武器索引
                     short mainWeaponLMB = -1; // 单手武器索引
                     short otherWeapon = -1;           // 投掷武器索引
                     // When several usages of one item fall in the same group, the later index
                     // overwrites the earlier one, so the last matching usage wins.
-                    for (short j = 0; j < u.BattleEquipment[i].Item.Weapons.Count(); ++j) {
+                    for (short j = 0; j < hero.BattleEquipment[i].Item.Weapons.Count(); ++j) {
                         // 双手武器
-                        if (u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedAxe 
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedMace 
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedPolearm
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedSword)
+                        if (hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedAxe 
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedMace 
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedPolearm
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedSword)
                             mainWeaponRMB = j;                      // 记下索引
                         // 单手武器
-                        if (u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Dagger
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Mace
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedAxe
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedPolearm
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedSword
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Pick)
+                        if (hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Dagger
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Mace
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedAxe
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedPolearm
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedSword
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Pick)
                             mainWeaponLMB = j;                      // 记下索引
                         // 投掷武器堆叠数
-                        if (u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Javelin 
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingAxe
-                                || u.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingKnife)
+                        if (hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Javelin 
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingAxe
+                                || hero.BattleEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingKnife)
                         {
                             // This adds to the same total as the ammo pass above. Arrows, bolts
                             // and thrown weapons all end up in one Stack Amount figure.
-                            ammoSum += u.BattleEquipment[i].Item.Weapons[j].MaxDataValue; // 弹药数量
+                            ammoSum += hero.BattleEquipment[i].Item.Weapons[j].MaxDataValue; // 弹药数量
                             otherWeapon = j; // 使投掷武器优先显示
                         }
                     }
@@ -140,17 +140,17 @@ namespace EquipmentInEncyclopedia
                     // also be used in melee always opens on its thrown usage.
                     if(otherWeapon != -1)      // 使投掷武器优先显示
                         index = otherWeapon;
-                    item.SetItem(u.BattleEquipment[i], index);
+                    item.SetItem(hero.BattleEquipment[i], index);
                     EquipmentSets.Add(item);
                 }
             }
             // 显示坐骑与马甲 - equipment slot 4-11
             for (int i = (int)EquipmentIndex.ExtraWeaponSlot; i < (int)EquipmentIndex.NumEquipmentSetSlots; ++i) // 注意从4开始，ExtraWeaponSlot=4
             {
-                if (!u.BattleEquipment[i].IsEmpty)
+                if (!hero.BattleEquipment[i].IsEmpty)
                 {
                     CustomItemVM item = new CustomItemVM();
-                    item.SetItem(u.BattleEquipment[i], 0);
+                    item.SetItem(hero.BattleEquipment[i], 0);
                     EquipmentSets.Add(item);
                 }
             }
@@ -168,41 +168,41 @@ namespace EquipmentInEncyclopedia
             hasShield = false;
             for (int i = (int)EquipmentIndex.Weapon0; i <= (int)EquipmentIndex.Weapon3; ++i)
             {
-                if (!u.CivilianEquipment[i].IsEmpty) // 武器格不为空
+                if (!hero.CivilianEquipment[i].IsEmpty) // 武器格不为空
                 {
-                    for (short j = 0; j < u.CivilianEquipment[i].Item.Weapons.Count(); ++j)  // 武器的部件
+                    for (short j = 0; j < hero.CivilianEquipment[i].Item.Weapons.Count(); ++j)  // 武器的部件
                     {
-                        if (u.CivilianEquipment[i].Item.Weapons[j].IsShield) hasShield = true;
+                        if (hero.CivilianEquipment[i].Item.Weapons[j].IsShield) hasShield = true;
                     }
                 }
             }
             // 设置默认值
             for (int i = (int)EquipmentIndex.Weapon0; i <= (int)EquipmentIndex.Weapon3; ++i)
             {
-                if (!u.CivilianEquipment[i].IsEmpty) { // 武器格不为空
+                if (!hero.CivilianEquipment[i].IsEmpty) { // 武器格不为空
                     short mainWeaponRMB = -1; // 双手武器索引
                     short mainWeaponLMB = -1; // 单手武器索引
                     short otherWeapon = -1;           // 投掷武器索引
-                    for (short j = 0; j < u.CivilianEquipment[i].Item.Weapons.Count(); ++j) {
+                    for (short j = 0; j < hero.CivilianEquipment[i].Item.Weapons.Count(); ++j) {
                         // 双手武器
-                        if (u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedAxe
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedMace
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedPolearm
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedSword)
+                        if (hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedAxe
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedMace
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedPolearm
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.TwoHandedSword)
                             mainWeaponRMB = j;
                         // 单手武器
-                        if (u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Dagger
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Mace
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedAxe
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedPolearm
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedSword
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Pick)
+                        if (hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Dagger
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Mace
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedAxe
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedPolearm
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.OneHandedSword
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Pick)
                             mainWeaponLMB = j;
-                        if (u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Javelin
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingAxe
-                                || u.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingKnife)
+                        if (hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.Javelin
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingAxe
+                                || hero.CivilianEquipment[i].Item.Weapons[j].WeaponClass == WeaponClass.ThrowingKnife)
                         {
-                            ammoSum += u.CivilianEquipment[i].Item.Weapons[j].MaxDataValue;
+                            ammoSum += hero.CivilianEquipment[i].Item.Weapons[j].MaxDataValue;
                             otherWeapon = j; // 使投掷武器优先显示
                         }
                     }
@@ -216,17 +216,17 @@ namespace EquipmentInEncyclopedia
                     }
                     if (otherWeapon != -1)
                         index = otherWeapon; // 使投掷武器优先显示
-                    item.SetItem(u.CivilianEquipment[i], index);
+                    item.SetItem(hero.CivilianEquipment[i], index);
                     EquipmentSets.Add(item);
                 }
             }
             // 显示平民坐骑与马甲
             for (int i = (int)EquipmentIndex.ExtraWeaponSlot; i < (int)EquipmentIndex.NumEquipmentSetSlots; ++i)
             {
-                if (!u.CivilianEquipment[i].IsEmpty)
+                if (!hero.CivilianEquipment[i].IsEmpty)
                 {
                     CustomItemVM item = new CustomItemVM();
-                    item.SetItem(u.CivilianEquipment[i], 0);
+                    item.SetItem(hero.CivilianEquipment[i], 0);
                     EquipmentSets.Add(item);
                 }
             }

@@ -16,13 +16,13 @@ namespace EquipmentInEncyclopedia
             {
                 // The page arguments sit in a private field, so reflection copies them into the
                 // new page to keep it on the same object.
-                EncyclopediaPageArgs temp = (EncyclopediaPageArgs)typeof(EncyclopediaPageVM).GetField("_args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(__result);
-                __result = new CustomHeroPage(temp);
+                EncyclopediaPageArgs args = (EncyclopediaPageArgs)typeof(EncyclopediaPageVM).GetField("_args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(__result);
+                __result = new CustomHeroPage(args);
             }
             else if(__result is EncyclopediaUnitPageVM)
             {
-                EncyclopediaPageArgs temp = (EncyclopediaPageArgs)typeof(EncyclopediaPageVM).GetField("_args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(__result);
-                __result = new CustomUnitPage(temp);
+                EncyclopediaPageArgs args = (EncyclopediaPageArgs)typeof(EncyclopediaPageVM).GetField("_args", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(__result);
+                __result = new CustomUnitPage(args);
             }
         }
     }
