@@ -154,7 +154,7 @@ namespace EquipmentInEncyclopedia
                     {
                         short primaryWeapon = -1;
                         short secondaryWeapon = -1;
-                        short ammo = -1;
+                        short throwingWeapon = -1;
                         for (short i = 0; i < equipment[j].Item.Weapons.Count(); i++)
                         {
                             if (equipment[j].Item.Weapons[i].WeaponClass == WeaponClass.TwoHandedAxe || equipment[j].Item.Weapons[i].WeaponClass == WeaponClass.TwoHandedMace 
@@ -171,7 +171,7 @@ namespace EquipmentInEncyclopedia
                             if (equipment[j].Item.Weapons[i].WeaponClass == WeaponClass.Javelin || equipment[j].Item.Weapons[i].WeaponClass == WeaponClass.ThrowingAxe
                                 || equipment[j].Item.Weapons[i].WeaponClass == WeaponClass.ThrowingKnife)
                             {
-                                ammo = i;
+                                throwingWeapon = i;
                             }
                         }
 
@@ -191,9 +191,9 @@ namespace EquipmentInEncyclopedia
                             
                         // A throwing usage overrides both melee choices, so javelins and throwing
                         // axes always show their thrown stats.
-                        if (ammo != -1)
+                        if (throwingWeapon != -1)
                         {
-                            WeaponUsageIndex = ammo;
+                            WeaponUsageIndex = throwingWeapon;
                         }
                         temp.SetItem(equipment[j], WeaponUsageIndex);
                         EquipmentSets.Add(temp);
