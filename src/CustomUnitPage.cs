@@ -130,7 +130,7 @@ namespace EquipmentInEncyclopedia
             {
                 // Reset for each set so a shield in one set does not change how another set's
                 // weapons are shown.
-                bool hasShield2 = false;
+                bool hasShield = false;
                 // Check if character can use a shield at all
                 for (int j = 0; j < 4; j++)
                 {
@@ -140,7 +140,7 @@ namespace EquipmentInEncyclopedia
                         {
                             if (equipment[j].Item.Weapons[i].IsShield)
                             {
-                                hasShield2 = true;
+                                hasShield = true;
                             }
                         }
                     }
@@ -185,7 +185,7 @@ namespace EquipmentInEncyclopedia
                             WeaponUsageIndex = primaryWeapon;
                             // A secondary usage is used only when a two-handed one was also found;
                             // a weapon with only one-handed usages stays at index 0.
-                            if (secondaryWeapon != -1 && hasShield2)
+                            if (secondaryWeapon != -1 && hasShield)
                                 WeaponUsageIndex = secondaryWeapon;
                         }
                             
