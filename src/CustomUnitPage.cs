@@ -175,7 +175,7 @@ namespace EquipmentInEncyclopedia
                             }
                         }
 
-                        CustomItemVM temp = new CustomItemVM();
+                        CustomItemVM item = new CustomItemVM();
                         int WeaponUsageIndex = 0;
                         // Two-handed usage is preferred, but when the set also has a shield a
                         // one-handed usage is shown instead, since that is how the weapon would be
@@ -195,8 +195,8 @@ namespace EquipmentInEncyclopedia
                         {
                             WeaponUsageIndex = throwingWeapon;
                         }
-                        temp.SetItem(equipment[j], WeaponUsageIndex);
-                        EquipmentSets.Add(temp);
+                        item.SetItem(equipment[j], WeaponUsageIndex);
+                        EquipmentSets.Add(item);
                     }
                 }
 
@@ -205,9 +205,9 @@ namespace EquipmentInEncyclopedia
                 {
                     if (!equipment[j].IsEmpty)
                     {
-                        CustomItemVM temp = new CustomItemVM();
-                        temp.SetItem(equipment[j], 0);
-                        EquipmentSets.Add(temp);
+                        CustomItemVM item = new CustomItemVM();
+                        item.SetItem(equipment[j], 0);
+                        EquipmentSets.Add(item);
                     }
                 }
             }
