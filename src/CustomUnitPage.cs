@@ -74,7 +74,7 @@ namespace EquipmentInEncyclopedia
             // javelins gives 35; an item with several usages counts once per matching usage.
             int stack = 0;
             // Slots 0 to 3 are the weapon slots; armor and mount slots start at 4.
-            for (int i = 0; i < 4; i++)
+            for (int i = (int)EquipmentIndex.Weapon0; i < (int)EquipmentIndex.ExtraWeaponSlot; i++)
             {
                 if (!character.AllEquipments[0][i].IsEmpty)
                 {
@@ -132,7 +132,7 @@ namespace EquipmentInEncyclopedia
                 // weapons are shown.
                 bool hasShield = false;
                 // Check if character can use a shield at all
-                for (int j = 0; j < 4; j++)
+                for (int j = (int)EquipmentIndex.Weapon0; j < (int)EquipmentIndex.ExtraWeaponSlot; j++)
                 {
                     if (!equipment[j].IsEmpty)
                     {
@@ -148,7 +148,7 @@ namespace EquipmentInEncyclopedia
 
                 // Picks which usage of a multi-usage weapon is displayed; with several matches in
                 // one class the last one wins.
-                for (int j = 0; j < 4; j++)
+                for (int j = (int)EquipmentIndex.Weapon0; j < (int)EquipmentIndex.ExtraWeaponSlot; j++)
                 {
                     if (!equipment[j].IsEmpty)
                     {
@@ -201,7 +201,7 @@ namespace EquipmentInEncyclopedia
                 }
 
                 // Slots 4 to 11 hold armor, mount and harness, which always use usage 0.
-                for (int j = 4; j < 12; j++)
+                for (int j = (int)EquipmentIndex.ExtraWeaponSlot; j < (int)EquipmentIndex.NumEquipmentSetSlots; j++)
                 {
                     if (!equipment[j].IsEmpty)
                     {
