@@ -56,7 +56,7 @@ namespace EquipmentInEncyclopedia
             BattleSets = "战斗装备（套）：" + character.BattleEquipments.Count().ToString();
             CivilianSets = "民用装备（套）：" + character.CivilianEquipments.Count().ToString();
             // Horse armor is added only when the character has a mount, so the list has four or
-            // five armor lines before weight.
+            // five armor lines, the horse armor line after weight.
             if (character.HasMount())
             {
                 HorseArmor = new TaleWorlds.Localization.TextObject("{=305cf7f98458b22e9af72b60a131714f}Horse Armor: ").ToString() + character.AllEquipments[0].GetHorseArmorSum().ToString();
